@@ -54,33 +54,33 @@ namespace DsGetProductPath
         {
             // Precondition: the list has at least one entry, which the caller's empty check
             // guarantees.
-            var verArray = Path.GetFileName(busApiRootPath[0]);
+            var maxVersion = Path.GetFileName(busApiRootPath[0]);
             var rootPath = busApiRootPath[0];
             // The loop starts at 0, so the first entry is compared with itself and falls into the
             // equal-suffix branch.
             for (int idx = 0; idx < busApiRootPath.Count; idx++)
             {
-                string currentProduct = Path.GetFileName(busApiRootPath[idx]);
+                string currentVersion = Path.GetFileName(busApiRootPath[idx]);
                 // Each folder name is split on '-' and the part before it is compared as an
                 // integer. For example, "2023-A" beats "2022-B" because 2023 > 2022. int.Parse
                 // throws if that part is not numeric.
-                if (int.Parse(verArray.Split('-')[0]) > int.Parse(currentProduct.Split('-')[0]))
+                if (int.Parse(maxVersion.Split('-')[0]) > int.Parse(currentVersion.Split('-')[0]))
                 {
                     continue;
                 }
-                else if (int.Parse(verArray.Split('-')[0]) < int.Parse(currentProduct.Split('-')[0]))
+                else if (int.Parse(maxVersion.Split('-')[0]) < int.Parse(currentVersion.Split('-')[0]))
                 {
-                    verArray = currentProduct;
+                    maxVersion = currentVersion;
                     rootPath = busApiRootPath[idx];
                     continue;
                 }
-                else if (verArray.Split('-')[1] == currentProduct.Split('-')[1])
+                else if (maxVersion.Split('-')[1] == currentVersion.Split('-')[1])
                 {
                     continue;
                 }
-                else if (verArray.Split('-')[1] == "A")
+                else if (maxVersion.Split('-')[1] == "A")
                 {
-                    verArray = currentProduct;
+                    maxVersion = currentVersion;
                     rootPath = busApiRootPath[idx];
                     continue;
                 }
