@@ -93,14 +93,14 @@ namespace DsGetProductPath
             var opts = ParseOptions(args);
 
             // Matches "--product", "-product", "--p" or "-p", and the first one given wins.
-            var productName = opts.FirstOrDefault(x => x.Name == "product" || x.Name == "p");
-            if (productName == null)
+            var productOption = opts.FirstOrDefault(x => x.Name == "product" || x.Name == "p");
+            if (productOption == null)
             {
                 Console.Error.WriteLine("Parameter format not correct");
             }
             else
             {
-                var productPath = DsGetProductPath(productName.Value);
+                var productPath = DsGetProductPath(productOption.Value);
                 Console.Out.WriteLine(productPath);
             }
         }
