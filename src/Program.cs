@@ -23,7 +23,7 @@ namespace DsGetProductPath
         private static string DsGetProductPath(string productName)
         {
             // instantiate configuration info
-            ConfigurationInfo myConfigInfo = new dSPACE.InstallationManager.API.ConfigurationInfo();
+            ConfigurationInfo myConfigInfo = new ConfigurationInfo();
             #region find installations that have the product in question
             List<string> allRootPaths = new List<string>();
 
